@@ -93,6 +93,7 @@ namespace NationalInstruments.VeriStand
     public class SystemDefinitionNotDeployedException : VeriStandException
     {
         public SystemDefinitionNotDeployedException () : base (ErrorCode.NotDeployed) {}
+        protected SystemDefinitionNotDeployedException (SerializationInfo info, StreamingContext context) : base (info, context) {}
     }
     
     /// <summary>
@@ -103,6 +104,7 @@ namespace NationalInstruments.VeriStand
     public class SequenceNotFoundException : VeriStandException
     {
         public SequenceNotFoundException (string sequenceName) : base (new Error(ErrorCode.SequenceNotFoundInSession, sequenceName)) {}
+        protected SequenceNotFoundException (SerializationInfo info, StreamingContext context) : base (info, context) {}
     }
 
     [Serializable]
@@ -111,6 +113,10 @@ namespace NationalInstruments.VeriStand
     {
         public StimulusProfileSessionNotDeployedException()
             : base(new Error(ErrorCode.SessionNotDeployed))
+        { }
+
+        protected StimulusProfileSessionNotDeployedException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         { }
     }
 
@@ -125,6 +131,10 @@ namespace NationalInstruments.VeriStand
         public SequenceFileParseException(string message)
             : base((uint)(new Error(ErrorCode.InvalidFile)), message)
         { }
+
+        protected SequenceFileParseException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        { }
     }
 
     /// <summary>
@@ -136,6 +146,7 @@ namespace NationalInstruments.VeriStand
     {
         public ParameterFileParseException (string message) : base ((uint) new Error(ErrorCode.ModelParameterFileParseError), message) {}
         public ParameterFileParseException(string message, Exception innerException) : base(ErrorCode.ModelParameterFileParseError, message, innerException) { }
+        protected ParameterFileParseException(SerializationInfo info, StreamingContext context) : base(info, context) {}
     }
     /// <summary>
     /// Represents an exception about a channel not being found.
@@ -146,6 +157,7 @@ namespace NationalInstruments.VeriStand
     {
         public ChannelNotFoundException () : base (ErrorCode.NotAChannel) {}
         public ChannelNotFoundException (string channelName) : base (ErrorCode.NotAChannel, "Channel not found: " + channelName) {}
+        protected ChannelNotFoundException (SerializationInfo info, StreamingContext context) : base (info, context) {}
     }
 
     /// <summary>
@@ -156,6 +168,7 @@ namespace NationalInstruments.VeriStand
     public class DependenciesCycleException : VeriStandException
     {
         public DependenciesCycleException () : base (ErrorCode.DependenciesCycle, "A dependencies cycle was detected.") {}
+        protected DependenciesCycleException (SerializationInfo info, StreamingContext context) : base (info, context) {}
     }
 
     /// <summary>
@@ -166,6 +179,7 @@ namespace NationalInstruments.VeriStand
     public class GatewayNotOnLocalhostException : VeriStandException
     {
         public GatewayNotOnLocalhostException () : base (ErrorCode.GatewayNotOnLocalhost) {}
+        protected GatewayNotOnLocalhostException (SerializationInfo info, StreamingContext context) : base (info, context) {}
     }
 
     /// <summary>
@@ -176,6 +190,7 @@ namespace NationalInstruments.VeriStand
     public class UnexpectedErrorException : VeriStandException
     {
         public UnexpectedErrorException () : base (ErrorCode.UnexpectedError) {}
+        protected UnexpectedErrorException (SerializationInfo info, StreamingContext context) : base (info, context) {}
     }
 
     /// <summary>
@@ -186,6 +201,7 @@ namespace NationalInstruments.VeriStand
     public class ChannelMissingFromLogFileException : VeriStandException
     {
         public ChannelMissingFromLogFileException(string fileName, string channelGroup, string channel) : base(ErrorCode.ChannelNotFoundInLogFile, String.Format("Channel {0} is not present in channel group {1} from {2}", channel, channelGroup, fileName)) {}
+        protected ChannelMissingFromLogFileException(SerializationInfo info, StreamingContext context) : base(info, context) {}
     }
 
     /// <summary>
@@ -196,6 +212,7 @@ namespace NationalInstruments.VeriStand
     public class ChannelGroupMissingFromLogFileException : VeriStandException
     {
         public ChannelGroupMissingFromLogFileException(string fileName, string channelGroup) : base(ErrorCode.ChannelGroupNotFoundInLogFile, String.Format("Channel group {0} is not present in {1}", channelGroup, fileName)) {}
+        protected ChannelGroupMissingFromLogFileException(SerializationInfo info, StreamingContext context) : base(info, context) {}
     }
 
     /// <summary>
@@ -206,6 +223,7 @@ namespace NationalInstruments.VeriStand
     public class STIFileException : VeriStandException
     {
         public STIFileException(string errorMessage) : base(ErrorCode.STIFileError, errorMessage) {}
+        protected STIFileException(SerializationInfo info, StreamingContext context) : base(info, context) {}
     }
 
 }
