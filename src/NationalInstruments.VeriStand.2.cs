@@ -1206,8 +1206,8 @@ namespace NationalInstruments.VeriStand
             if (version == null)
                 return new XMLVersionInfo();
             // Version.Build maps to Fix and Version.Revision maps to Build. An unset Version part
-            // is -1, and casting it to uint gives 4294967295.
-            return new XMLVersionInfo ((uint)version.Major, (uint)version.Minor, (uint)version.Build, (uint)version.Revision);
+            // is -1 and maps to 0.
+            return new XMLVersionInfo ((uint)version.Major, (uint)version.Minor, (uint)Math.Max(version.Build, 0), (uint)Math.Max(version.Revision, 0));
         }
 
         /// <summary>
@@ -1248,7 +1248,8 @@ namespace NationalInstruments.VeriStand.Registry
             {
                 try
                 {
-                    using (RegistryKey nisharedFolder = NationalInstrumentsRootKey.OpenSubKey(@"Common\Installer"))
+                    using (RegistryKey rootKey = NationalInstrumentsRootKey)
+                    using (RegistryKey nisharedFolder = rootKey.OpenSubKey(@"Common\Installer"))
                     {
                         // NISHAREDDIR is stored with a trailing backslash; trimming it lets
                         // callers join it with Path.Combine. If the key is missing,
@@ -1305,7 +1306,10 @@ namespace NationalInstruments.VeriStand.Registry
                 {
                     // The key path uses only the major version string. Every minor release within
                     // one major version therefore shares one registry key.
-                    return NationalInstrumentsRootKey.OpenSubKey(@"VeriStand\" + VersionInformation.MajorString);
+                    using (RegistryKey rootKey = NationalInstrumentsRootKey)
+                    {
+                        return rootKey.OpenSubKey(@"VeriStand\" + VersionInformation.MajorString);
+                    }
                 }
                 catch (Exception)
                 {

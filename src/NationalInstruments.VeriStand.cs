@@ -68,8 +68,8 @@ namespace NationalInstruments.VeriStand
         /// <returns></returns>
         public static double DateTimeToLabVIEWTimestamp(DateTime dateTime)
         {
-            // The subtraction ignores DateTimeKind, so a local time is read as if it were UTC.
-            return (dateTime - LabVIEWEpoch).TotalSeconds;
+            // The subtraction ignores DateTimeKind, so a local time is first converted to UTC.
+            return ((dateTime.Kind == DateTimeKind.Local ? dateTime.ToUniversalTime() : dateTime) - LabVIEWEpoch).TotalSeconds;
         }
     }
 
@@ -196,10 +196,8 @@ namespace NationalInstruments.VeriStand
                     builder.Append('/');
                 }
                 // Each slash inside a name is doubled so NodePathToStringArray restores it as part
-                // of the name, not as a separator. This writes the escaped text back into the
-                // caller's array.
-                pathArray[i] = pathArray[i].Replace("/", "//");
-                builder.Append(pathArray[i]);
+                // of the name, not as a separator. The caller's array is left as it is.
+                builder.Append(pathArray[i].Replace("/", "//"));
             }
             return builder.ToString();
         }

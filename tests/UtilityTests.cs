@@ -23,6 +23,20 @@ namespace NationalInstruments.VeriStand.Tests
             double labview = TimeConvertor.DateTimeToLabVIEWTimestamp(moment);
             Assert.Equal((moment - new DateTime(1904, 1, 1)).TotalSeconds, labview);
             Assert.Equal(moment, TimeConvertor.LabVIEWTimestampToDateTime(labview));
+
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var local = new DateTime(2020, 1, 2, 12, 4, 5, DateTimeKind.Local);
+                Assert.Equal(labview, TimeConvertor.DateTimeToLabVIEWTimestamp(local));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]

@@ -42,6 +42,9 @@ namespace NationalInstruments.VeriStand.Tests
             Assert.Equal(new XMLVersionInfo(2020, 5, 1, 7), version);
             Version back = version;
             Assert.Equal(new Version(2020, 5, 1, 7), back);
+            XMLVersionInfo twoParts = new Version(2020, 5);
+            Assert.Equal(new XMLVersionInfo(2020, 5, 0, 0), twoParts);
+            Assert.Equal(new Version(2020, 5, 0, 0), (Version)twoParts);
             Assert.Equal(new XMLVersionInfo(), (XMLVersionInfo)(Version)null);
         }
     }
