@@ -15,12 +15,12 @@ namespace NationalInstruments.VeriStand
             // EndpointNotFoundException derives from CommunicationException, so both map to the
             // same code.
             if (exception is EndpointNotFoundException || exception is CommunicationException)
-                return 4294659644u;
+                return unchecked((uint)ErrorCode.FailedServerConnection);
             // A VeriStandException keeps its own code, and any other exception maps to the generic
             // code below.
             if (exception is VeriStandException)
                 return (exception as VeriStandException).Code;
-            return 4294659646u;
+            return unchecked((uint)ErrorCode.UnexpectedError);
         }
     }
 
