@@ -124,12 +124,8 @@ namespace NationalInstruments.VeriStand
     [System.Runtime.Serialization.DataContractAttribute(Namespace = "http://www.NationalInstruments.com/VeriStand/1.0")]
     public class SequenceFileParseException : VeriStandException
     {
-        /// <summary>
-        /// The Error converts to uint implicitly, so this passes the InvalidFile code's numeric
-        /// value.
-        /// </summary>
         public SequenceFileParseException(string message)
-            : base((uint)(new Error(ErrorCode.InvalidFile)), message)
+            : base(ErrorCode.InvalidFile, message)
         { }
 
         protected SequenceFileParseException(SerializationInfo info, StreamingContext context)
@@ -144,7 +140,7 @@ namespace NationalInstruments.VeriStand
     [System.Runtime.Serialization.DataContractAttribute(Namespace="http://www.NationalInstruments.com/VeriStand/1.0")]
     public class ParameterFileParseException : VeriStandException
     {
-        public ParameterFileParseException (string message) : base ((uint) new Error(ErrorCode.ModelParameterFileParseError), message) {}
+        public ParameterFileParseException (string message) : base (ErrorCode.ModelParameterFileParseError, message) {}
         public ParameterFileParseException(string message, Exception innerException) : base(ErrorCode.ModelParameterFileParseError, message, innerException) { }
         protected ParameterFileParseException(SerializationInfo info, StreamingContext context) : base(info, context) {}
     }
@@ -810,10 +806,7 @@ namespace NationalInstruments.VeriStand
                         var newTable = new Dictionary<int, string>();
                         // Now we've cleaned up the XML a little, parse it.
                         XDocument doc = XDocument.Parse (xml);
-                        var errors =
-                            from error in doc.Descendants ("nierror")
-                            select error;
-                        foreach (XElement error in errors)
+                        foreach (XElement error in doc.Descendants ("nierror"))
                         {
                             int errorCode;
                             // An nierror element with no code attribute makes Attribute return
@@ -843,7 +836,7 @@ namespace NationalInstruments.VeriStand
                     // The culture's table was loaded above, so a code with no entry returns empty
                     // text. A missing error file returns the not-found message instead, so callers
                     // can tell the two cases apart.
-                    if (_errorTable[cultureName].TryGetValue(code, out text))
+                    if (value.TryGetValue(code, out text))
                     {
                         return text;
                     }
